@@ -1,0 +1,7 @@
+namespace Comm
+{
+    public enum ShengTypes
+    {
+        Inference
+    }
+}
