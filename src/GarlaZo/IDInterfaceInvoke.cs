@@ -14,7 +14,6 @@ namespace GarlaZo
                 byte[] iCDev = new byte[255];
                 byte[] sSelectedSNBuffer = new byte[255];
                 byte[] dataBuffer = new byte[0xbd0];
-                byte[] destinationArray = null;
                 byte[] buffer6 = new byte[255];
                 uint puiCHMsgLen = 0;
                 uint puiPHMsgLen = 0;
@@ -31,7 +30,6 @@ namespace GarlaZo
                         num = GarlaZo.SDT_ReadBaseMsg(num2, buffer6, ref puiCHMsgLen, dataBuffer, ref puiPHMsgLen, 1);
                         if (num == 0x90)
                         {
-                            destinationArray = dataBuffer;
                             string str = Encoding.GetEncoding("gb2312").GetString(buffer6, 0, 0x1f);
                             string str2 = Encoding.GetEncoding("gb2312").GetString(buffer6, 0x1f, 0x22 - 0x1f);
                             Encoding.GetEncoding("gb2312").GetString(buffer6, 0x22, 0x2c - 0x22);
@@ -47,7 +45,7 @@ namespace GarlaZo
                             DateTime time = Convert.ToDateTime(this.ConvertDate(s, 1) + " 00:00:00");
                             hashtable.Add("Birthday", time);
                             hashtable.Add("Address", str4);
-                            hashtable.Add("Photo", destinationArray);
+                            hashtable.Add("Photo", dataBuffer);
                             ht = hashtable;
                             return "Success";
                         }
