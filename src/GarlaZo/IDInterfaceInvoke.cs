@@ -14,37 +14,37 @@ namespace GarlaZo
                 byte[] iCDev = new byte[255];
                 byte[] sSelectedSNBuffer = new byte[255];
                 byte[] dataBuffer = new byte[0xbd0];
-                byte[] buffer6 = new byte[255];
+                byte[] textBuffer = new byte[255];
                 uint puiCHMsgLen = 0;
                 uint puiPHMsgLen = 0;
-                int num = 0;
+                int result = 0;
                 Hashtable hashtable = new Hashtable();
-                Idport port2 = new Idport();
-                int num2 = port2.ModeByHardface(ShengTypes.Inference, port);
-                num = GarlaZo.SDT_StartFindIDCard(num2, iCDev, 1);
-                if (num == 0x9f)
+                Idport idport = new Idport();
+                int portNumber = idport.ModeByHardface(ShengTypes.Inference, port);
+                result = GarlaZo.SDT_StartFindIDCard(portNumber, iCDev, 1);
+                if (result == 0x9f)
                 {
-                    num = GarlaZo.SDT_SelectIDCard(num2, sSelectedSNBuffer, 1);
-                    if (num == 0x90)
+                    result = GarlaZo.SDT_SelectIDCard(portNumber, sSelectedSNBuffer, 1);
+                    if (result == 0x90)
                     {
-                        num = GarlaZo.SDT_ReadBaseMsg(num2, buffer6, ref puiCHMsgLen, dataBuffer, ref puiPHMsgLen, 1);
-                        if (num == 0x90)
+                        result = GarlaZo.SDT_ReadBaseMsg(portNumber, textBuffer, ref puiCHMsgLen, dataBuffer, ref puiPHMsgLen, 1);
+                        if (result == 0x90)
                         {
-                            string str = Encoding.GetEncoding("gb2312").GetString(buffer6, 0, 0x1f);
-                            string str2 = Encoding.GetEncoding("gb2312").GetString(buffer6, 0x1f, 0x22 - 0x1f);
-                            Encoding.GetEncoding("gb2312").GetString(buffer6, 0x22, 0x2c - 0x22);
-                            string s = Encoding.GetEncoding("gb2312").GetString(buffer6, 0x2c, 0x35 - 0x2c);
-                            string str4 = Encoding.GetEncoding("gb2312").GetString(buffer6, 0x35, 0x7c - 0x35);
-                            string str5 = Encoding.GetEncoding("gb2312").GetString(buffer6, 0x7c, 0x8f - 0x7c);
-                            Encoding.GetEncoding("gb2312").GetString(buffer6, 0x8f, 0xae - 0x8f);
-                            Encoding.GetEncoding("gb2312").GetString(buffer6, 0xae, 0xb7 - 0xae);
-                            Encoding.GetEncoding("gb2312").GetString(buffer6, 0xb7, 0xc0 - 0xb7);
-                            hashtable.Add("Name", str);
-                            hashtable.Add("Sex", str2);
-                            hashtable.Add("CertNo", str5);
-                            DateTime time = Convert.ToDateTime(this.ConvertDate(s, 1) + " 00:00:00");
-                            hashtable.Add("Birthday", time);
-                            hashtable.Add("Address", str4);
+                            string name = Encoding.GetEncoding("gb2312").GetString(textBuffer, 0, 0x1f);
+                            string sex = Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x1f, 0x22 - 0x1f);
+                            Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x22, 0x2c - 0x22);
+                            string birthDate = Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x2c, 0x35 - 0x2c);
+                            string address = Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x35, 0x7c - 0x35);
+                            string certNo = Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x7c, 0x8f - 0x7c);
+                            Encoding.GetEncoding("gb2312").GetString(textBuffer, 0x8f, 0xae - 0x8f);
+                            Encoding.GetEncoding("gb2312").GetString(textBuffer, 0xae, 0xb7 - 0xae);
+                            Encoding.GetEncoding("gb2312").GetString(textBuffer, 0xb7, 0xc0 - 0xb7);
+                            hashtable.Add("Name", name);
+                            hashtable.Add("Sex", sex);
+                            hashtable.Add("CertNo", certNo);
+                            DateTime birthday = Convert.ToDateTime(this.ConvertDate(birthDate, 1) + " 00:00:00");
+                            hashtable.Add("Birthday", birthday);
+                            hashtable.Add("Address", address);
                             hashtable.Add("Photo", dataBuffer);
                             ht = hashtable;
                             return "Success";
