@@ -61,30 +61,30 @@ namespace GarlaZo
             }
         }
 
-        private string ConvertDate(string str, int mode)
+        private string ConvertDate(string date, int mode)
         {
             if (1 == mode)
             {
-                if (str.Length >= 8)
+                if (date.Length >= 8)
                 {
-                    string arg = str.Substring(0, 4);
-                    string str2 = str.Substring(4, 2);
-                    string str3 = str.Substring(6, 2);
-                    return string.Format("{0}-{1}-{2}", arg, str2, str3);
+                    string year = date.Substring(0, 4);
+                    string month = date.Substring(4, 2);
+                    string day = date.Substring(6, 2);
+                    return string.Format("{0}-{1}-{2}", year, month, day);
                 }
             }
             else if (2 == mode)
             {
-                if (str.Equals("长期"))
+                if (date.Equals("长期"))
                 {
                     return "长期";
                 }
-                if (str.Length >= 8)
+                if (date.Length >= 8)
                 {
-                    string str5 = str.Substring(0, 4);
-                    string str6 = str.Substring(4, 2);
-                    string str7 = str.Substring(6, 2);
-                    return string.Format("{0}.{1}.{2}", str5, str6, str7);
+                    string year = date.Substring(0, 4);
+                    string month = date.Substring(4, 2);
+                    string day = date.Substring(6, 2);
+                    return string.Format("{0}.{1}.{2}", year, month, day);
                 }
             }
             return "";
