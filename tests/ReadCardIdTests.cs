@@ -61,8 +61,8 @@ namespace GarlaZo.Tests
         [Fact]
         public void MapsPortNames()
         {
-            Assert.Equal(2, new Idport().ModeByHardface(ShengTypes.Inference, "COM2"));
-            Assert.Equal(1001, new Idport().ModeByHardface(ShengTypes.Inference, "USB1"));
+            Assert.Equal(2, new Idport().PortNumber(ShengTypes.Inference, "COM2"));
+            Assert.Equal(1001, new Idport().PortNumber(ShengTypes.Inference, "USB1"));
         }
     }
 }

@@ -3,10 +3,10 @@ namespace Comm
     public class Idport
     {
         // The reader's port number: COM1-COM16 are 1-16, USB1-USB16 are 1001-1016.
-        public int ModeByHardface(ShengTypes type, string port)
+        public int PortNumber(ShengTypes type, string port)
         {
-            int num = int.Parse(port.Substring(3));
-            return port.StartsWith("USB") ? 1000 + num : num;
+            int number = int.Parse(port.Substring(3));
+            return port.StartsWith("USB") ? 1000 + number : number;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace GarlaZo
                 int result = 0;
                 Hashtable hashtable = new Hashtable();
                 Idport idport = new Idport();
-                int portNumber = idport.ModeByHardface(ShengTypes.Inference, port);
+                int portNumber = idport.PortNumber(ShengTypes.Inference, port);
                 result = GarlaZo.SDT_StartFindIDCard(portNumber, iCDev, 1);
                 if (result == 0x9f)
                 {
